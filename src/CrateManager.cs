@@ -110,6 +110,9 @@ public class CrateManager : MonoBehaviour
         {
             audioManager.m_PlayerEffectAudio.PlayOneShot(dropSound);
             crateCount--;
+            // The next slot shows an empty crate, so LevelManager refills it at the next take-off.
+            gameManager.levelManager.crate[crateNum].sprite = Resources.Load<Sprite>("UI/CrateEmpty");
+            crateNum++;
             crate = ObjectPool.Instance.PopFromPool("Crate", pool.transform);
             cratePosition.x = player.transform.position.x;
             cratePosition.y = player.transform.position.y - 1;

@@ -161,6 +161,7 @@ public class GameManager : MonoBehaviour
     private GameObject playerModel;
     private GameObject finishMap;
     private PlayerHealth playerHealth;
+    private Propeller propeller;
     private Image sliderFillImage;
     private WaitForSeconds interval;
     private WaitForSeconds levelTime;
@@ -204,6 +205,7 @@ public class GameManager : MonoBehaviour
         sliderFillImage = healthSlider.GetComponentInChildren<Image>();
         playerControl = player.GetComponent<PlayerControl>();
         playerHealth = player.GetComponent<PlayerHealth>();
+        propeller = player.GetComponentInChildren<Propeller>();
         interval = new WaitForSeconds(0.5f);
         levelTime = new WaitForSeconds(1f);
 
@@ -293,8 +295,7 @@ public class GameManager : MonoBehaviour
         while (!isDead)
         {
             // This loop stops once isDead is set, so progress, bases and achievements are not
-            // updated while the player is dead. Continue clears isDead but does not start this
-            // coroutine again.
+            // updated while the player is dead. Continue starts it again after a revive.
             playerPosition = player.transform.position.z / 100;
             // The cast binds before the multiply, so position is truncated first: z = 1234 gives
             // playerPosition 12.34, then (int)12.34 = 12, then 12 * 5 = 60 km. The meter therefore
@@ -743,6 +744,14 @@ public class GameManager : MonoBehaviour
             playerParticle[1].Stop(); //엔진 이펙트 끄기
             boastManager.BoastInit();
             boastManager.BoastInit2();
+            // The loops below end at death; toggling enabled re-runs OnEnable, which starts the
+            // fuel and propeller loops.
+            StartCoroutine(SlowUpdate());
+            StartCoroutine(LevelTimer());
+            fuelGaugeManager.enabled = false;
+            fuelGaugeManager.enabled = true;
+            propeller.enabled = false;
+            propeller.enabled = true;
         }
         playerModel.SetActive(true);
         Time.timeScale = timeSetting;

@@ -1,0 +1,6 @@
+/// <summary>
+/// Pool of hazards: rocks, birds, tornadoes, fireballs and the like.
+/// </summary>
+public class ObstaclePool : Pool<ObstaclePool>
+{
+}
