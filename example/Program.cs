@@ -54,6 +54,9 @@ public static class Program
                 Host.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
                 Console.WriteLine("network " + Host.internetReachability);
                 break;
+            case "objs":
+                foreach (GameObject go in Host.Objects) if (go.activeInHierarchy && go.tag == "Obstacle") Console.WriteLine(go.name + " " + go.transform.position);
+                break;
             case "show":
                 Show();
                 break;
@@ -127,7 +130,7 @@ public static class Program
         {
             Console.WriteLine(string.Format("plane position {0} speed {1:F1} health {2:F0} fuel {3:F0}", player.transform.position,
                 player.GetComponent<PlayerControl>().currentSpeed, player.GetComponent<PlayerHealth>().m_CurrentHealth,
-                GameObject.FindWithTag("FuelUI").GetComponent<Slider>().value));
+                GameObject.FindWithTag("GameManager").GetComponent<GameManager>().fuelSlider.value));
         }
     }
 

@@ -245,7 +245,7 @@ public static class Scenes
     // ---------------------------------------------------------------- Game (2)
 
     // Level lengths: a level is 100 progress (10,000 units); spawn zones cover five of them.
-    const float ZoneSpacing = 250f;
+    const float ZoneSpacing = 300f;
     const float WorldLength = 60000f;
 
     static GameManager s_GameManager;
@@ -325,7 +325,7 @@ public static class Scenes
         game.playerSpawnPoint = Obj("PlayerSpawnPoint").transform;
         game.playerSpawnPoint.position = new Vector3(0, 2, 0);
         game.waitControlTime = 4;
-        game.amountOfRock = 2;
+        game.amountOfRock = 1;
         game.expolsionSound = Clip("Explosion");
         game.deadSound = Clip("Dead");
         game.tapSound = Clip("Tap");
@@ -539,19 +539,19 @@ public static class Scenes
             Box(hazard, size, false);
             hazard.AddComponent<T>();
             obstacles.Add(hazard);
-            damage.Add(new Obstacle { prefab = hazard, damageValue = damageValue, cameraShakeValue = damageValue / 10 });
+            damage.Add(new Obstacle { prefab = hazard, damageValue = damageValue, cameraShakeValue = damageValue / 5 });
             return hazard;
         }
-        var rock = new Vector3(6, 20, 6);
+        var rock = new Vector3(4, 20, 4);
         for (int i = 1; i <= 3; i++)
         {
-            Hazard<ObstacleManager>("BRock" + i, rock, 10);
+            Hazard<ObstacleManager>("BRock" + i, rock, 5);
             Hazard<ObstacleManager>("DRock" + i, rock, 15);
             Hazard<ObstacleManager>("Glacier" + i, rock, 15);
         }
         for (int i = 1; i <= 2; i++)
         {
-            Hazard<ObstacleManager>("SeaStack" + i, new Vector3(8, 30, 8), 20);
+            Hazard<ObstacleManager>("SeaStack" + i, new Vector3(8, 30, 8), 10);
             Hazard<MountainManager>("Mountain" + i, new Vector3(20, 40, 20), 25);
             Hazard<MountainManager>("GlacierMountain" + i, new Vector3(20, 40, 20), 25);
             Hazard<ObstacleManager>("RRock" + i, rock, 15);
@@ -563,7 +563,7 @@ public static class Scenes
         Hazard<ObstacleManager>("Volcano", new Vector3(20, 40, 20), 25);
         foreach (string name in new[] { "Seagull", "Eagle" })
         {
-            var bird = Hazard<FlyingManager>(name, new Vector3(2, 2, 2), 10, 5).GetComponent<FlyingManager>();
+            var bird = Hazard<FlyingManager>(name, new Vector3(2, 2, 2), 5, 5).GetComponent<FlyingManager>();
             bird.speed = 10;
             bird.gameObject.AddComponent<Animator>();
         }
@@ -654,7 +654,7 @@ public static class Scenes
             zone.numberOfStack = 2;
             zone.stackSpawnChance = 0.3f;
             zone.amountOfSeagull = 1;
-            zone.amountOfSeagulls = 1;
+            zone.amountOfSeagulls = 0;
             zone.amountOfWreck = 1;
             zone.wreckSpawnChance = 0.3f;
             zone.numberOfMountain = 2;

@@ -737,6 +737,10 @@ public class GameManager : MonoBehaviour
             // match the player's full health.
             playerHealth.m_CurrentHealth = healthSlider.maxValue;
             StartCoroutine(Blink());
+            // StopGame swapped the play canvases for the dead canvas; the round goes on with them.
+            deadCanvas.SetActive(false);
+            mainCanvas.SetActive(true);
+            staticCanvas.SetActive(true);
             bonusManager.Initialize();
             audioManager.m_PlayerAudio.pitch = 1f;
             audioManager.m_EngineSoundPitch = 1f;
