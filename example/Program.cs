@@ -54,9 +54,6 @@ public static class Program
                 Host.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
                 Console.WriteLine("network " + Host.internetReachability);
                 break;
-            case "objs":
-                foreach (GameObject go in Host.Objects) if (go.activeInHierarchy && go.tag == "Obstacle") Console.WriteLine(go.name + " " + go.transform.position);
-                break;
             case "show":
                 Show();
                 break;
