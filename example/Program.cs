@@ -15,6 +15,8 @@ public static class Program
         Host.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA") ?? "data";
         Scenes.Register();
         Host.LoadScene("Intro");
+        // The first frame is on screen before anything can be typed.
+        Host.Step();
         string line;
         while (!Host.quitRequested && (line = Console.ReadLine()) != null)
         {

@@ -44,7 +44,7 @@ namespace EasyMobile
         /// <summary>Signs in, which only succeeds while the network is reachable.</summary>
         public static void Init()
         {
-            if (signedIn) return;
+            if (IsInitialized()) return;
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
                 // Callers retry every few seconds, so a failure streak is printed once.
@@ -57,7 +57,8 @@ namespace EasyMobile
             Debug.Log("GameServices: signed in");
         }
 
-        public static bool IsInitialized() => signedIn;
+        /// <summary>The service answers only while signed in and the network is reachable.</summary>
+        public static bool IsInitialized() => signedIn && Application.internetReachability != NetworkReachability.NotReachable;
 
         public static void UnlockAchievement(string id, Action<bool> callback = null)
         {
