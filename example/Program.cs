@@ -1,6 +1,7 @@
 // The start: registers the scene builders with the engine stand-in, loads the title, then plays
 // the game from typed commands, one a line, until "quit" or the end of input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
@@ -130,6 +131,15 @@ public static class Program
             Console.WriteLine(string.Format("plane position {0} speed {1:F1} health {2:F0} fuel {3:F0}", player.transform.position,
                 player.GetComponent<PlayerControl>().currentSpeed, player.GetComponent<PlayerHealth>().m_CurrentHealth,
                 GameObject.FindWithTag("GameManager").GetComponent<GameManager>().fuelSlider.value));
+            // What is in view ahead: the tagged objects up to 400 units in front of the plane.
+            var ahead = new List<GameObject>();
+            foreach (GameObject go in Host.Objects)
+            {
+                float distance = go.transform.position.z - player.transform.position.z;
+                if (go.activeInHierarchy && go.tag != "Untagged" && distance > 5 && distance < 400) ahead.Add(go);
+            }
+            ahead.Sort((a, b) => a.transform.position.z.CompareTo(b.transform.position.z));
+            foreach (GameObject go in ahead) Console.WriteLine("  ahead: " + go.name + " at " + go.transform.position);
         }
     }
 
