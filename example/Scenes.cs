@@ -158,7 +158,7 @@ public static class Scenes
         store.planeShop = Obj("PlaneShop", canvas);
         store.upgradeShop = Obj("UpgradeShop", canvas);
         store.characterPrice = new[] { 0, 20, 100, 150, 200, 250, 300, 350, 400, 450, 500, 1000 };
-        store.colorPrice = new[] { 0, 10, 50, 80, 110, 140, 170, 200, 230, 260 };
+        store.colorPrice = new[] { 0, 5, 50, 80, 110, 140, 170, 200, 230, 260 };
         store.priceText = new GameObject[11];
         store.ownedText = new GameObject[11];
         for (int i = 0; i < 11; i++)
