@@ -736,6 +736,8 @@ public class GameManager : MonoBehaviour
             // The health value is taken from the slider's maximum, so the slider maximum must
             // match the player's full health.
             playerHealth.m_CurrentHealth = healthSlider.maxValue;
+            // A fuel death marked the plane as crashing; the revived plane is not.
+            playerHealth.isDead = false;
             StartCoroutine(Blink());
             // StopGame swapped the play canvases for the dead canvas; the round goes on with them.
             deadCanvas.SetActive(false);
