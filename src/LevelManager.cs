@@ -283,6 +283,8 @@ public class LevelManager : MonoBehaviour {
         }
 
         gameManager.SaveDistance();
+        // The rubies caught this level are kept; the delivery reward below adds its own.
+        gameManager.SaveRubyAmount();
         gameManager.resulting = true;
         gameManager.finishGame = true;
         crateManager.ableToUse = false;
