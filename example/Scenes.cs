@@ -94,9 +94,7 @@ public static class Scenes
     {
         // The data controller outlives the title (DontDestroyOnLoad); a reload of the title keeps
         // the one that is already there.
-        GameObject data = GameObject.FindWithTag("DataController");
-        if (data == null) Obj("DataController", null, "DataController").AddComponent<DataController>();
-        else data = null;
+        if (GameObject.FindWithTag("DataController") == null) Obj("DataController", null, "DataController").AddComponent<DataController>();
 
         GameObject canvas = Canvas("Canvas");
         var intro = Obj("IntroManager").AddComponent<IntroManager>();
@@ -248,12 +246,10 @@ public static class Scenes
     const float ZoneSpacing = 300f;
     const float WorldLength = 60000f;
 
-    static GameManager s_GameManager;
-
     static void Game()
     {
         GameObject manager = Obj("GameManager", null, "GameManager");
-        var game = s_GameManager = manager.AddComponent<GameManager>();
+        var game = manager.AddComponent<GameManager>();
         var audio = manager.AddComponent<AudioManager>();
         var bonus = manager.AddComponent<BonusManager>();
         var boast = manager.AddComponent<BoastManager>();
@@ -484,10 +480,7 @@ public static class Scenes
         var roll = game.pilotModel[11].AddComponent<RotationZ>();
         roll.rotationAngle = 30;
         roll.rotationTime = 0.5f;
-        s_Player = player;
     }
-
-    static GameObject s_Player;
 
     /// <summary>
     /// The pools (tag ObjectPool) with a placeholder prefab, carrying the scripts it needs, for
@@ -605,7 +598,7 @@ public static class Scenes
             landing.landingPoint.localPosition = new Vector3(0, 3, 200);
         }
         pools.AddComponent<MapPool>().prefabs = maps;
-        s_Player.GetComponent<PlayerHealth>().obstacle = damage.ToArray();
+        game.player.GetComponent<PlayerHealth>().obstacle = damage.ToArray();
 
         boss.bossList = new GameObject[5];
         for (int i = 0; i < 5; i++)
