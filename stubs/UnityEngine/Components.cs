@@ -110,11 +110,6 @@ namespace UnityEngine
         public bool loop;
         bool m_Playing;
 
-        /// <summary>
-        /// The last clip PlayOneShot was given.
-        /// </summary>
-        public AudioClip lastOneShot { get; private set; }
-
         public bool isPlaying
         {
             get { return m_Playing; }
@@ -123,23 +118,23 @@ namespace UnityEngine
         public void Play() { m_Playing = true; }
         public void Pause() { m_Playing = false; }
         public void Stop() { m_Playing = false; }
-        public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
+    /// <summary>
+    /// Enabled means the music is muffled.
+    /// </summary>
     public sealed class AudioLowPassFilter : Behaviour
     {
-        public float cutoffFrequency = 5000;
     }
 
+    /// <summary>
+    /// Nothing is animated here: triggers and parameters are taken and dropped.
+    /// </summary>
     public sealed class Animator : Behaviour
     {
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-
-        public string lastTrigger { get; private set; }
-
-        public void SetTrigger(string name) { lastTrigger = name; }
-        public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) { return m_Floats.TryGetValue(name, out float value) ? value : 0; }
+        public void SetTrigger(string name) { }
+        public void SetFloat(string name, float value) { }
     }
 
     public sealed class ParticleSystem : Component

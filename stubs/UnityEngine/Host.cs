@@ -241,7 +241,7 @@ namespace UnityEngine
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
             s_Colliders.RemoveAll(c => c.m_Destroyed);
             s_Coroutines.RemoveAll(c => c.m_Done);
-            s_ActiveScene = new Scene(s_Scenes[index].Key, index);
+            s_ActiveScene = new Scene(s_Scenes[index].Key);
             s_Loading = true;
             s_LoadedObjects = new List<GameObject>();
             try

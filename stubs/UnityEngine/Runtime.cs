@@ -164,12 +164,6 @@ namespace UnityEngine
             return GetInt(key, 0);
         }
 
-        public static bool HasKey(string key)
-        {
-            Load();
-            return s_Ints.ContainsKey(key);
-        }
-
         public static void SetInt(string key, int value)
         {
             Load();
@@ -186,14 +180,12 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        internal Scene(string name, int buildIndex)
+        internal Scene(string name)
         {
             this.name = name;
-            this.buildIndex = buildIndex;
         }
 
         public string name { get; }
-        public int buildIndex { get; }
     }
 
     /// <summary>
