@@ -750,6 +750,7 @@ public class GameManager : MonoBehaviour
             playerParticle[1].Stop(); //엔진 이펙트 끄기
             boastManager.BoastInit();
             boastManager.BoastInit2();
+            crateManager.ableToUse = true;
             // The loops below end at death; toggling enabled re-runs OnEnable, which starts the
             // fuel and propeller loops.
             StartCoroutine(SlowUpdate());
