@@ -37,6 +37,8 @@ public class LobbyManager : MonoBehaviour
 
     void Start()
     {
+        // A lobby opened from a paused round starts at normal speed, as the Game scene does.
+        Time.timeScale = 1f;
         dataController = GameObject.FindWithTag("DataController").GetComponent<DataController>();
 
         rubyAmount = dataController.playerData.rubyAmount;

@@ -238,6 +238,15 @@ public class LevelTests : World
         Assert.DoesNotContain("Vibrate", Log.ToString());
         Run(1.5f);
         Assert.False(Saved().vibration);
+
+        // The pause menu's Lobby opens a lobby that runs at normal speed.
+        Press(game.Pause, game.GoToLobby);
+        Host.Step();
+        StoreManager store = Find<StoreManager>();
+        store.selectModelNum = 11;
+        Press(() => store.BuyButton(0));
+        Run(1);
+        Assert.Equal(0.5f, store.buyFailed.transform.localScale.x, 2);
     }
 
     [Fact]
@@ -268,6 +277,8 @@ public class LevelTests : World
         Assert.Equal(100, game.fuelSlider.value);
         Run(2.5f);
         Assert.True(game.playerControl.activeControl);
+        Press(game.crateManager.DropButton);
+        Assert.Equal("CrateEmpty", game.levelManager.crate[0].sprite.name);
         float timer = game.levelTimer, progress = game.progressBar.value;
         Run(2);
         Assert.True(game.levelTimer > timer && game.progressBar.value > progress && game.fuelSlider.value < 100);
