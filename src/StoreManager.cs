@@ -1018,6 +1018,7 @@ public class StoreManager : MonoBehaviour
                     {
                         dataController.playerData.chargingBoost++;
                         lobbyManager.chargingBoostRemainText.text = dataController.playerData.chargingBoost.ToString();
+                        dataController.SaveGame();
                         boosterCharged.SetActive(true);
                         // 부스터 사용
                         GameServices.UnlockAchievement("부스터 사용", null);

@@ -208,6 +208,12 @@ public class LobbyTests : World
         Assert.Equal(1, Data.chargingBoost);
         Assert.Equal("1", store.lobbyManager.chargingBoostRemainText.text);
         Assert.True(Shown(store.boosterCharged));
+
+        IntroManager intro = Relaunch();
+        Run(3);
+        intro.LobbyButton();
+        Run(1);
+        Assert.Equal("1", Find<LobbyManager>().chargingBoostRemainText.text);
     }
 
     [Fact]
