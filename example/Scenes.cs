@@ -466,6 +466,8 @@ public static class Scenes
         model.AddComponent<PlayerRotateWithHeight>().rotateAngle = 1;
         var propeller = Obj("Propeller", model).AddComponent<Propeller>();
         propeller.speed = 30;
+        // Lerp's t stops at 1, so the speed holds from the first step.
+        propeller.time = 1;
         var light = Obj("PlayerLight", player.transform, "PlayerLight");
         light.AddComponent<Light>();
         string[] particles = { "Boost", "Smoke", "Engine", "Repair", "Spark", "Trail1", "Trail2", "Dust", "Explosion", "Splash", "Ruby", "Crate", "Heal", "Wind", "Fuel" };
@@ -618,7 +620,9 @@ public static class Scenes
     {
         GameObject ocean = Obj("Ocean", null, "Ocean");
         ocean.layer = 4;
-        ocean.transform.position = new Vector3(0, -5, WorldLength / 2);
+        // Its top at y -2 lies below where the fuel dive's tween ends (y 0): the plane, still
+        // flying nose down, sinks into it after the dive and, stopped there, stays in it.
+        ocean.transform.position = new Vector3(0, -7, WorldLength / 2);
         Box(ocean, new Vector3(2000, 10, WorldLength + 2000), true);
 
         GameObject zoneSwitch = Obj("RockAndSeagullSwitch");
@@ -647,7 +651,7 @@ public static class Scenes
             zone.numberOfStack = 2;
             zone.stackSpawnChance = 0.3f;
             zone.amountOfSeagull = 1;
-            zone.amountOfSeagulls = 0;
+            zone.amountOfSeagulls = 1;
             zone.amountOfWreck = 1;
             zone.wreckSpawnChance = 0.3f;
             zone.numberOfMountain = 2;
@@ -669,7 +673,7 @@ public static class Scenes
             zone.volcanoSpawnChance = 0.2f;
             zone.amountOfTreasure = 1;
             zone.treasureSpawnChance = 0.1f;
-            // Every kind lands 150 to 350 ahead, across the width the plane can reach.
+            // Every kind lands 150 to 350 ahead (fireballs below), across the width the plane can reach.
             zone.minX = zone.minX2 = zone.minX3 = zone.minX4 = zone.minX5 = zone.minX6 = zone.minX7 = zone.minX8 = zone.minX9 = zone.minX10
                 = zone.minX11 = zone.minX12 = zone.minX14 = zone.minX15 = zone.minX16 = zone.minX17 = zone.minX18 = zone.minX19 = zone.minX20 = -35;
             zone.maxX = zone.maxX2 = zone.maxX3 = zone.maxX4 = zone.maxX5 = zone.maxX6 = zone.maxX7 = zone.maxX8 = zone.maxX9 = zone.maxX10
@@ -678,6 +682,10 @@ public static class Scenes
                 = zone.minZ11 = zone.minZ12 = zone.minZ14 = zone.minZ15 = zone.minZ16 = zone.minZ17 = zone.minZ18 = zone.minZ19 = zone.minZ20 = 150;
             zone.maxZ = zone.maxZ2 = zone.maxZ3 = zone.maxZ4 = zone.maxZ5 = zone.maxZ6 = zone.maxZ7 = zone.maxZ8 = zone.maxZ9 = zone.maxZ10
                 = zone.maxZ11 = zone.maxZ12 = zone.maxZ14 = zone.maxZ15 = zone.maxZ16 = zone.maxZ17 = zone.maxZ18 = zone.maxZ19 = zone.maxZ20 = 350;
+            // A fireball starts at y 50 and falls to the plane's height in 1.0 to 1.8 s, so it meets
+            // the plane about 100 ahead of where the plane passed the zone.
+            zone.minZ19 = 90;
+            zone.maxZ19 = 115;
             if (game.obstacleSpawning == null) game.obstacleSpawning = zone;
         }
     }
@@ -713,12 +721,16 @@ public static class Scenes
         script.dialogBox2.AddComponent<PopupSpeechBubble>();
         script.rewardSound = Clip("Reward");
 
+        // The practice rocks stand at z 230 and 390: the first hits, and "Steer left and right"
+        // (trigger 2) comes early enough to dodge the second. Trigger 5 puts the lighthouse 267
+        // ahead of the plane, so the drop hint (trigger 7) stops the plane over it.
+        float[] triggerZ = { 100, 250, 300, 550, 700, 850, 1000, 1117, 1300, 1450, 1600, 1750 };
         GameObject triggers = tutorial.tutorialTrigger = Host.NewPrefab("TutorialTriggers");
         for (int i = 0; i < 12; i++)
         {
             GameObject trigger = Obj("Trigger" + i, triggers.transform);
             trigger.layer = 2;
-            trigger.transform.position = new Vector3(0, 5, 100 + 150 * i);
+            trigger.transform.position = new Vector3(0, 5, triggerZ[i]);
             Box(trigger, new Vector3(200, 60, 4), true);
             trigger.AddComponent<TutorialTriggerManager>();
         }

@@ -214,6 +214,8 @@ public class RoundTests : World
         Assert.True(RunUntil(() => game.isDead, 0.5f));
         Assert.True(RunUntil(() => Shown(game.deadCanvas), 5));
         Assert.True(Player.transform.position.y < 3);
+        Run(3);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(Log.ToString(), "StopGame"));
     }
 
     [Theory]

@@ -38,6 +38,8 @@ public class TutorialTests : World
         Assert.Equal(1, t.dialogBox1.transform.localScale.x, 2);
         Assert.True(Shown(t.dialogBox2));
         Assert.Equal(30, game.rubyNum);
+        // The crate dropped at the drop hint landed on the lighthouse.
+        Assert.Equal(1, game.deliverySuccess);
         Assert.True(Data.tutorialComplete);
         Assert.False(PlayerPrefsX.GetBool("TutorialOn"));
         Assert.Contains("Tutorial Complete", GameServices.UnlockedAchievements);
