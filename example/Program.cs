@@ -1,5 +1,6 @@
 // The start: registers the scene builders with the engine stand-in, loads the title, then plays
-// the game from typed commands, one a line, until "quit" or the end of input.
+// the game from typed commands, one a line, until "quit" or the end of input, which both close
+// the game as Application.Quit does.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,6 +33,8 @@ public static class Program
                 Console.WriteLine("error: " + (e.InnerException ?? e).Message);
             }
         }
+        // The end of input is the user closing the program.
+        if (!Host.quitRequested) Application.Quit();
     }
 
     static void Run(string[] words)
@@ -115,12 +118,13 @@ public static class Program
     }
 
     /// <summary>
-    /// The screen: the scene, every active UI element under a canvas with its text or value and,
-    /// in the Game scene, the plane.
+    /// The screen: the scene, the main camera, every active UI element under a canvas with its text
+    /// or value and, in the Game scene, the plane.
     /// </summary>
     static void Show()
     {
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
+        if (Camera.main != null) Console.WriteLine("camera position " + Camera.main.transform.position);
         foreach (GameObject go in Host.Objects)
         {
             if (go.transform.parent == null && go.activeInHierarchy && go.GetComponent<Canvas>() != null) Show(go.transform, 1);
@@ -131,6 +135,9 @@ public static class Program
             Console.WriteLine(string.Format("plane position {0} speed {1:F1} health {2:F0} fuel {3:F0}", player.transform.position,
                 player.GetComponent<PlayerControl>().currentSpeed, player.GetComponent<PlayerHealth>().m_CurrentHealth,
                 GameObject.FindWithTag("GameManager").GetComponent<GameManager>().fuelSlider.value));
+            Console.WriteLine(string.Format("plane rotation {0} model {1} propeller {2}", player.transform.eulerAngles,
+                player.GetComponent<PlayerHealth>().playerModel.transform.localEulerAngles,
+                player.GetComponentsInChildren<Propeller>(true)[0].transform.localEulerAngles));
             // What is in view ahead: the tagged objects up to 400 units in front of the plane.
             var ahead = new List<GameObject>();
             foreach (GameObject go in Host.Objects)

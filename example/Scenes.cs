@@ -402,8 +402,8 @@ public static class Scenes
         Label("DropButton", main, "Drop");
 
         GameObject stat = game.staticCanvas = Canvas("StaticCanvas");
-        game.pauseButton = Label("PausePanel", stat, "Paused", false).gameObject;
-        game.pauseButtoninTutorial = Label("TutorialPausePanel", stat, "Paused", false).gameObject;
+        game.pauseButton = Label("PausePanel", stat, "Paused: Resume / Restart / Lobby / Options / Quit", false).gameObject;
+        game.pauseButtoninTutorial = Label("TutorialPausePanel", stat, "Paused: Resume / Skip the tutorial", false).gameObject;
         game.optionPanel = Obj("OptionPanel", stat, false);
         game.vibrationToggle = Obj("Vibration", game.optionPanel).AddComponent<Toggle>();
         game.acceptQuitButton = Label("AcceptQuit", stat, "Quit to the lobby?", false).gameObject;
@@ -582,6 +582,7 @@ public static class Scenes
             obstacles.Add(tornado);
         }
         GameObject fireball = Host.NewPrefab("Fireball");
+        fireball.tag = "Obstacle";
         Box(fireball, new Vector3(2, 2, 2), true);
         var drop = fireball.AddComponent<DropFireball>();
         drop.explotion = Host.NewPrefab("Explosion");
