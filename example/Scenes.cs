@@ -674,7 +674,8 @@ public static class Scenes
             zone.volcanoSpawnChance = 0.2f;
             zone.amountOfTreasure = 1;
             zone.treasureSpawnChance = 0.1f;
-            // Every kind lands 150 to 350 ahead (fireballs below), across the width the plane can reach.
+            // Every kind lands 150 to 350 ahead (fireballs below), across the width the plane can
+            // reach.
             zone.minX = zone.minX2 = zone.minX3 = zone.minX4 = zone.minX5 = zone.minX6 = zone.minX7 = zone.minX8 = zone.minX9 = zone.minX10
                 = zone.minX11 = zone.minX12 = zone.minX14 = zone.minX15 = zone.minX16 = zone.minX17 = zone.minX18 = zone.minX19 = zone.minX20 = -35;
             zone.maxX = zone.maxX2 = zone.maxX3 = zone.maxX4 = zone.maxX5 = zone.maxX6 = zone.maxX7 = zone.maxX8 = zone.maxX9 = zone.maxX10

@@ -1,5 +1,6 @@
 // Game scene, the flight itself (jobs 15 to 22).
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -215,7 +216,7 @@ public class RoundTests : World
         Assert.True(RunUntil(() => Shown(game.deadCanvas), 5));
         Assert.True(Player.transform.position.y < 3);
         Run(3);
-        Assert.Single(System.Text.RegularExpressions.Regex.Matches(Log.ToString(), "StopGame"));
+        Assert.Single(Regex.Matches(Log.ToString(), "StopGame"));
     }
 
     [Theory]
