@@ -466,8 +466,6 @@ public static class Scenes
         model.AddComponent<PlayerRotateWithHeight>().rotateAngle = 1;
         var propeller = Obj("Propeller", model).AddComponent<Propeller>();
         propeller.speed = 30;
-        // Lerp's t stops at 1, so the speed holds from the first step.
-        propeller.time = 1;
         var light = Obj("PlayerLight", player.transform, "PlayerLight");
         light.AddComponent<Light>();
         string[] particles = { "Boost", "Smoke", "Engine", "Repair", "Spark", "Trail1", "Trail2", "Dust", "Explosion", "Splash", "Ruby", "Crate", "Heal", "Wind", "Fuel" };

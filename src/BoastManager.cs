@@ -18,7 +18,7 @@ public class BoastManager : MonoBehaviour
     public float playerHeight;
     private Vector3 playerLiftScale = new Vector3(7, 7, 7);
     private Vector3 playerScaleInit = new Vector3(4, 4, 4);
-    private Quaternion modelRotInit = new Quaternion(0, 0, 0, 0);
+    private Quaternion modelRotInit = Quaternion.identity;
     private Vector3 liftUpRot = new Vector3(-50, 0, 0);
     private Vector3 liftDownRot = new Vector3(20, 0, 0);
 
@@ -80,6 +80,8 @@ public class BoastManager : MonoBehaviour
         isBoasting = false;
         readySlider.value = 1;
         sliderImage.color = readyColor;
+        infoText.DOKill();
+        infoText.color = textColor;
         infoText.DOFade(0, 0);
         if (info.activeInHierarchy) info.SetActive(false);
 

@@ -57,8 +57,8 @@ public class BossManager : MonoBehaviour
             audioManager.m_BGMAudio.clip = bossBGMClip;
             audioManager.m_BGMAudio.Play();
             audioManager.m_BGMAudio.DOFade(1, 7f).SetEase(Ease.InQuad);
-            warningText.DOFade(0, 0);
             warningText.DOKill();
+            warningText.DOFade(0, 0);
 
             bossPosition.x = 0;
             bossPosition.y = boss.transform.position.y;

@@ -142,7 +142,6 @@ public class CrateManager : MonoBehaviour
         }
         else if (!displayText)
         {
-            displayText = true;
             if (crateCount > 0 && !ableToUse)
             {
                 TextEffect(prepareText);
@@ -160,6 +159,7 @@ public class CrateManager : MonoBehaviour
 
     private void TextEffect(Text text)
     {
+        displayText = true;
         Sequence seq = DOTween.Sequence()
        .OnPlay(() =>
        {

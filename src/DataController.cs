@@ -115,7 +115,17 @@ public class DataController : MonoBehaviour
                                                        data,
                                                        (updatedSavedGame, error) =>
                                                        {
-                                                           // Do nothing
+                                                           // A failed write opens the save again and
+                                                           // writes the current playerData once it is open.
+                                                           if (string.IsNullOrEmpty(error))
+                                                           {
+                                                               mySavedGame = updatedSavedGame;
+                                                           }
+                                                           else
+                                                           {
+                                                               mySavedGame = null;
+                                                               StartCoroutine(OpenAndSave());
+                                                           }
                                                        });
         }
     }

@@ -42,7 +42,7 @@ public class FuelGaugeManager : MonoBehaviour
         //Initiate slider's value
         m_timeForReduce = new WaitForSeconds(m_ReduceForTime);
         startColor = backgroundImage.color;
-        warningColor = new Color(255, 0, 0, 180);
+        warningColor = new Color(1, 0, 0, 180 / 255f);
         // Example: upgradeFuelTank 20 and characterFuelTank 10 give a maximum of 130, and the
         // gauge starts full.
         fuelSlider.maxValue = 100 + gameManager.dataController.playerData.upgradeFuelTank + gameManager.dataController.playerData.characterFuelTank;

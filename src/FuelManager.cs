@@ -125,7 +125,7 @@ public class FuelManager : MonoBehaviour
         {
             // Spins by -999 degrees per rotatingSpeed seconds, repeated incrementally, until
             // DOKill.
-            transform.DORotate(rotPoint, rotatingSpeed, RotateMode.Fast).SetLoops(-1, LoopType.Incremental);
+            transform.DORotate(rotPoint, rotatingSpeed, RotateMode.FastBeyond360).SetLoops(-1, LoopType.Incremental);
 
             while (enable && gameObject.activeInHierarchy)
             {
@@ -169,7 +169,7 @@ public class FuelManager : MonoBehaviour
             StartCoroutine(lessSlowUpdate);
 
             rotatingSpeed = 2;
-            transform.DORotate(rotPoint, rotatingSpeed, RotateMode.Fast).SetLoops(-1, LoopType.Incremental);
+            transform.DORotate(rotPoint, rotatingSpeed, RotateMode.FastBeyond360).SetLoops(-1, LoopType.Incremental);
 
             // In state 1 a pickup taken above 80 fuel becomes bonus item 0 and the state moves to
             // 2. At 80 or below it refills.

@@ -723,7 +723,7 @@ public class GameManager : MonoBehaviour
         if (isDead == true) //이어하기를 두번 누르지 않게
         {
             isDead = false;
-            DOTween.Kill(player);
+            DOTween.Kill(player.transform);
             // Zero-duration tweens apply the snap on the next tween update, not immediately on
             // this line.
             player.gameObject.transform.DOMove(new Vector3(player.transform.position.x, 5, player.transform.position.z), 0f);

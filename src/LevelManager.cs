@@ -384,9 +384,9 @@ public class LevelManager : MonoBehaviour {
             starPoint++;
         }
 
-        // A zero-star result never overwrites the saved entry, and test mode never saves; levelNum
-        // is 1-based, hence the minus one.
-        if (starPoint > 0 && !gameManager.testMode) {
+        // Only a result better than the saved entry overwrites it, and test mode never saves;
+        // levelNum is 1-based, hence the minus one.
+        if (starPoint > gameManager.dataController.playerData.levelStar[gameManager.levelNum - 1] && !gameManager.testMode) {
             gameManager.dataController.playerData.levelStar[gameManager.levelNum - 1] = starPoint;
             gameManager.dataController.SaveGame();
         }
@@ -394,9 +394,7 @@ public class LevelManager : MonoBehaviour {
 
         for (int i = 0; i < starPoint; i++) {
             sq.Append(star[i].transform.DOScale(4, 0));
-            // SetEase here applies to the whole sequence, not only to this tween, because it is
-            // chained on the Append result.
-            sq.Append(star[i].transform.DOScale(1f, 1.5f)).SetEase(Ease.InQuart);
+            sq.Append(star[i].transform.DOScale(1f, 1.5f).SetEase(Ease.InQuart));
         }
 
         sq.OnComplete(() => {

@@ -21,14 +21,13 @@ public class ModelPropeller : MonoBehaviour
             // Adds a tenth of the frame time each step, so time reaches 1 after about 10 seconds
             // of frames.
             time += Time.deltaTime / 10;
-            // Lerps toward the current speed, so speed keeps shrinking by the factor time until
-            // time reaches 1, and it is written back into the public field.
-            speed = Mathf.Lerp(0, speed, time);
+            // Lerps from 0 toward speed, so the turn builds up until time reaches 1.
+            float currentSpeed = Mathf.Lerp(0, speed, time);
             // Rotation is skipped while paused, because WaitForSeconds in a coroutine counts
             // scaled time.
             if (Time.timeScale != 0f)
             {
-                transform.Rotate(Vector3.forward, speed);
+                transform.Rotate(Vector3.forward, currentSpeed);
             }
 
             yield return new WaitForSeconds(0.02f);

@@ -483,9 +483,7 @@ public class ObstacleSpawning : MonoBehaviour
                         posVector.z = other.transform.position.z + zAXIS;
                         glaciermountain.transform.position = posVector;
                         yAXIS = Random.Range(0, 340);
-                        // localRotation is a quaternion, so .x here is its x component, between -1
-                        // and 1, not an angle in degrees.
-                        rotVector.x = glaciermountain.transform.localRotation.x;
+                        rotVector.x = glaciermountain.transform.localRotation.eulerAngles.x;
                         rotVector.y = yAXIS;
                         rotVector.z = 0;
                         glaciermountain.transform.DORotate(rotVector, 0f);

@@ -101,6 +101,7 @@ public class PlayerControl : MonoBehaviour
                 transform.DOLocalRotate(Vector3.zero, 1f).SetEase(Ease.OutQuad);
                 DOTweenModuleAudio.DOPitch(audioManager.m_PlayerAudio, audioManager.m_EngineSoundPitch, 1f);
                 right = false;
+                left = false;
             }
 
             if (Input.GetKey(KeyCode.LeftArrow) && left == false && activeControl == true)
@@ -115,6 +116,7 @@ public class PlayerControl : MonoBehaviour
                 transform.DOLocalRotate(Vector3.zero, 1f).SetEase(Ease.OutQuad);
                 DOTweenModuleAudio.DOPitch(audioManager.m_PlayerAudio, audioManager.m_EngineSoundPitch, 1f);
                 left = false;
+                right = false;
             }
         }
     }

@@ -40,8 +40,8 @@ public class PlayerHealth : MonoBehaviour
     private int crashSoundNum;
 
     [Header("UI")]
-    public Color m_FullHealthColor = new Color(119f, 255f, 0f);
-    public Color m_ZeroHealthColor = new Color(255f, 155f, 0f);
+    public Color m_FullHealthColor = new Color(119f / 255f, 1f, 0f);
+    public Color m_ZeroHealthColor = new Color(1f, 155f / 255f, 0f);
     public float m_CurrentHealth = 100f;
 
     void Start()

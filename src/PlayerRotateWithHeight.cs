@@ -27,7 +27,7 @@ public class PlayerRotateWithHeight : MonoBehaviour
 
         if(player.transform.position.y <= playerControl.Height + 0.3f)
         {
-            gameObject.transform.DOLocalRotate(new Vector3(0, transform.rotation.y, transform.rotation.y), 0.8f);
+            gameObject.transform.DOLocalRotate(new Vector3(0, transform.localEulerAngles.y, transform.localEulerAngles.z), 0.8f);
         }
     }
 }

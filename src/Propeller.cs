@@ -31,12 +31,11 @@ public class Propeller : MonoBehaviour
         while (gameManager.isDead == false)
         {
             time += Time.deltaTime / 10;
-            // Lerps from 0 toward the current speed, so speed is rescaled each step instead of
-            // approaching a fixed target.
-            speed = Mathf.Lerp(0, speed, time);
+            // Lerps from 0 toward speed, so the turn builds up until time reaches 1.
+            float currentSpeed = Mathf.Lerp(0, speed, time);
             if (Time.timeScale != 0)
             {
-                transform.Rotate(Vector3.forward, speed);
+                transform.Rotate(Vector3.forward, currentSpeed);
             }
 
             yield return new WaitForSeconds(0.02f);

@@ -236,6 +236,7 @@ public class StoreManager : MonoBehaviour
                 {
                     if (lobbyManager.rubyAmount >= characterPrice[selectModelNum])
                     {
+                        whichOnePurchase = 0;
                         questionPanel.SetActive(true);
                         buyConfirm.SetActive(true);
                     }
@@ -254,6 +255,7 @@ public class StoreManager : MonoBehaviour
                 {
                     if (lobbyManager.rubyAmount >= colorPrice[selectColorNum])
                     {
+                        whichOnePurchase = 1;
                         questionPanel.SetActive(true);
                         buyConfirm.SetActive(true);
                     }
@@ -290,8 +292,8 @@ public class StoreManager : MonoBehaviour
         //Character
         if (whichOnePurchase == 0)
         {
-            // Purchases are confirmed here. BuyButton only checked the price and opened the
-            // confirm panel.
+            // Purchases are confirmed here. BuyButton only checked the price, set the mode and
+            // opened the confirm panel.
             buyConfirm.transform.DOScale(0, .5f);
 
             // The price and owned arrays have no entry for index 0, so shop slot n uses element n
@@ -390,7 +392,7 @@ public class StoreManager : MonoBehaviour
                         .Append(upgradeEffectIcon.transform.DOMoveY(upgradeEffectIcon.transform.position.y + 100, 3))
                         .Join(upgradeEffectIcon.transform.DOScale(1, 0.8f))
                         .Append(upgradeEffectIcon.transform.DOScale(0, 0))
-                        .Append(upgradeEffectIcon.transform.DOMoveY(upgradeEffectIcon.transform.position.y -100, 0))
+                        .Append(upgradeEffectIcon.transform.DOMoveY(upgradeEffectIcon.transform.position.y, 0))
                         .AppendCallback(() => 
                         {
                             upgradeEffectIcon.SetActive(false);
@@ -734,6 +736,7 @@ public class StoreManager : MonoBehaviour
             if (lobbyManager.rubyAmount >= exchangeValue * 10)
             {
                 audioSource.PlayOneShot(tapSound);
+                whichOnePurchase = 3;
                 questionPanel.SetActive(true);
                 exchangeConfirm.SetActive(true);
             }
@@ -764,6 +767,7 @@ public class StoreManager : MonoBehaviour
                 // The chosen stat is stored here and applied later in OkayButton: 0 is health, 1
                 // is fuel tank, 2 is boost.
                 whichOneUpgrade = type;
+                whichOnePurchase = 2;
                 questionPanel.SetActive(true);
                 purchaseConfirm.SetActive(true);
             }
@@ -974,7 +978,7 @@ public class StoreManager : MonoBehaviour
                             .InsertCallback(4, () => 
                             {
                                 key.transform.DOScale(1, 0);
-                                key.transform.DOLocalMoveY(key.transform.localPosition.y - 200, 0);
+                                key.transform.DOLocalMoveY(key.transform.localPosition.y - 240, 0);
                                 treasureChest.transform.DOLocalMoveY(treasureChest.transform.localPosition.y + 200, 0);
                                 treasureChest.sprite = Resources.Load<Sprite>("UI/treasure_closed2");
                                 key.SetActive(true);

@@ -78,7 +78,7 @@ public class Tornado : MonoBehaviour
                     // after this finishes.
                     Sequence sequence =
                     DOTween.Sequence()
-                    .Append(playerModel.transform.DOLocalRotate(new Vector3(0f, -999f, 0f), 2f))
+                    .Append(playerModel.transform.DOLocalRotate(new Vector3(0f, -999f, 0f), 2f, RotateMode.FastBeyond360))
                     .Join(playerModel.transform.DOMoveY(100f, 2f))
                     .OnComplete(delegate
                     {

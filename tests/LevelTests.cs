@@ -51,6 +51,8 @@ public class LevelTests : World
     {
         GameManager game = Flying();
         CrateManager crates = game.crateManager;
+        Press(game.Pause, crates.DropButton, game.Pause);
+        Run(2.1f);
         Press(crates.DropButton, crates.DropButton);
         Assert.Equal(4, crates.crateCount);
         Assert.True(Shown(crates.prepareText));
@@ -139,12 +141,12 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void Results_NoStarKeepsTheSavedStars()
+    public void Results_FewerStarsKeepTheSavedStars()
     {
-        GameManager game = Flying(d => d.levelStar[0] = 2);
-        Land(game, () => { game.levelTimer = 400; game.hitPoint = 4; });
-        Assert.Equal(0, game.levelManager.star[0].transform.localScale.x);
-        Assert.Equal(2, Data.levelStar[0]);
+        GameManager game = Flying(d => d.levelStar[0] = 3);
+        Land(game);
+        Assert.Equal(new[] { 1f, 0f }, new[] { game.levelManager.star[1].transform.localScale.x, game.levelManager.star[2].transform.localScale.x });
+        Assert.Equal(3, Data.levelStar[0]);
     }
 
     [Fact]

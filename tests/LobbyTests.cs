@@ -56,6 +56,18 @@ public class LobbyTests : World
     }
 
     [Fact]
+    public void Buy_AfterTheSapphireShopWasOpened_BuysWhatItsConfirmPanelAsked()
+    {
+        StoreManager store = Lobby(d => { d.rubyAmount = 1000; d.sapphireAmount = 30; });
+        store.selectModelNum = 2;
+        Press(store.SapphireShopButton, () => store.BuyButton(0), store.OkayButton);
+        Assert.True(Data.CharacterModel[2]);
+        Press(store.CancelButton, store.SapphireShopButton, () => store.UpgradeButton(0), store.OkayButton);
+        Assert.Equal(3, Data.upgradeHealth);
+        Assert.Equal(0, Data.sapphireAmount);
+    }
+
+    [Fact]
     public void Job07_BuyPlaneColour_SpendsRubiesOwnsSelectsSavesAndReports()
     {
         StoreManager store = Lobby(d => d.rubyAmount = 1000);

@@ -28,6 +28,10 @@ public class RoundTests : World
         Run(1);
         Assert.Equal(new[] { 1, 0 }, new[] { Saved().DoublerBoost, Saved().chargingBoost });
         Assert.InRange(game.levelTimer, 5, 8);
+        Transform propeller = Find<Propeller>().transform;
+        float angle = propeller.localEulerAngles.z;
+        Run(0.1f);
+        Assert.NotEqual(angle, propeller.localEulerAngles.z);
     }
 
     [Fact]
@@ -63,6 +67,15 @@ public class RoundTests : World
         Press(buttons.TurnStraight);
         Run(1.5f);
         Assert.InRange(plane.forward.x, -0.02f, 0.02f);
+
+        Host.HoldKey(KeyCode.LeftArrow, true);
+        Run(0.5f);
+        Host.HoldKey(KeyCode.RightArrow, true);
+        Host.Step();
+        Host.HoldKey(KeyCode.LeftArrow, false);
+        Run(1.5f);
+        Host.HoldKey(KeyCode.RightArrow, false);
+        Assert.InRange(plane.forward.x, 0.45f, 0.55f);
 
         Transform model = GameObject.FindWithTag("PlayerModel").transform;
         plane.position = new Vector3(0, 20, plane.position.z);

@@ -38,12 +38,12 @@ namespace DG.Tweening
         /// <summary>Turns to the euler end, each axis the shortest way.</summary>
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            return Rotate(t, false, endValue, duration);
+            return Rotate(t, false, endValue, duration, mode);
         }
 
         public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            return Rotate(t, true, endValue, duration);
+            return Rotate(t, true, endValue, duration, mode);
         }
 
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
@@ -80,12 +80,13 @@ namespace DG.Tweening
             });
         }
 
-        private static Tweener Rotate(Transform t, bool local, Vector3 endValue, float duration)
+        /// <summary>Fast takes the shortest way to the end angles; FastBeyond360 turns the whole way.</summary>
+        private static Tweener Rotate(Transform t, bool local, Vector3 endValue, float duration, RotateMode mode)
         {
             return new Tweener(t, duration, () =>
             {
                 Vector3 from = local ? t.localEulerAngles : t.eulerAngles;
-                Vector3 change = new Vector3(Mathf.DeltaAngle(from.x, endValue.x),
+                Vector3 change = mode == RotateMode.FastBeyond360 ? endValue - from : new Vector3(Mathf.DeltaAngle(from.x, endValue.x),
                     Mathf.DeltaAngle(from.y, endValue.y), Mathf.DeltaAngle(from.z, endValue.z));
                 return k =>
                 {
