@@ -35,7 +35,7 @@ namespace DG.Tweening
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration) => MoveAxis(t, 1, true, endValue, duration);
         public static Tweener DOLocalMoveZ(this Transform t, float endValue, float duration) => MoveAxis(t, 2, true, endValue, duration);
 
-        /// <summary>Turns to the euler end, each axis the shortest way.</summary>
+        /// <summary>Turns to the euler end, each axis the shortest way, or with FastBeyond360 the whole way.</summary>
         public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return Rotate(t, false, endValue, duration, mode);
@@ -80,14 +80,13 @@ namespace DG.Tweening
             });
         }
 
-        /// <summary>Fast takes the shortest way to the end angles; FastBeyond360 turns the whole way.</summary>
         private static Tweener Rotate(Transform t, bool local, Vector3 endValue, float duration, RotateMode mode)
         {
             return new Tweener(t, duration, () =>
             {
                 Vector3 from = local ? t.localEulerAngles : t.eulerAngles;
-                Vector3 change = mode == RotateMode.FastBeyond360 ? endValue - from : new Vector3(Mathf.DeltaAngle(from.x, endValue.x),
-                    Mathf.DeltaAngle(from.y, endValue.y), Mathf.DeltaAngle(from.z, endValue.z));
+                Vector3 change = mode == RotateMode.FastBeyond360 ? endValue - from
+                    : new Vector3(Mathf.DeltaAngle(from.x, endValue.x), Mathf.DeltaAngle(from.y, endValue.y), Mathf.DeltaAngle(from.z, endValue.z));
                 return k =>
                 {
                     if (local) t.localEulerAngles = from + change * k;
