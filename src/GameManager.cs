@@ -626,7 +626,7 @@ public class GameManager : MonoBehaviour
             // timeScale is set to 0 only after the UI changes. Resuming restores timeSetting
             // rather than 1, so hard mode's 1.3 survives a pause.
             Time.timeScale = 0f;
-            (audioManager.SFXVolume).DOPause();
+            audioManager.SFXVolume.DOPause();
         }
         else if (pauseSwitch == true)
         {
@@ -649,7 +649,7 @@ public class GameManager : MonoBehaviour
             }
 
             Time.timeScale = timeSetting;
-            (audioManager.SFXVolume).DOPlay();
+            audioManager.SFXVolume.DOPlay();
         }
         audioManager.Lowpass();
     }
@@ -674,7 +674,7 @@ public class GameManager : MonoBehaviour
             player.layer = 11;
             audioManager.m_PlayerAudio.pitch = 1f;
             audioManager.m_EngineSoundPitch = 1f;
-            (audioManager.SFXVolume).DOPlay();
+            audioManager.SFXVolume.DOPlay();
             DOTween.KillAll();
             System.GC.Collect();
 

@@ -620,10 +620,8 @@ public class ObstacleSpawning : MonoBehaviour
                         // The int overloads give pitch 55 to 64 and heading 170 to 189, which
                         // turns each fireball downward and back along -z with a slight random
                         // spread.
-                        float pitchAngle = Random.Range(55, 65);
-                        float headingAngle = Random.Range(170, 190);
-                        rotVector.x = pitchAngle;
-                        rotVector.y = headingAngle;
+                        rotVector.x = Random.Range(55, 65);
+                        rotVector.y = Random.Range(170, 190);
                         rotVector.z = 0;
                         fireball.transform.DORotate(rotVector, 0f);
                         fireball.SetActive(true);

@@ -63,7 +63,7 @@ public class PlayerHealth : MonoBehaviour
 
         // Max health is 100 plus both upgrade bonuses; for example upgradeHealth 20 and
         // characterHealth 10 give 130.
-        healthSlider.maxValue = (float)100 + (float)dataController.playerData.upgradeHealth + (float)dataController.playerData.characterHealth;
+        healthSlider.maxValue = 100 + dataController.playerData.upgradeHealth + dataController.playerData.characterHealth;
         m_StartingHealth = healthSlider.maxValue;
         m_CurrentHealth = m_StartingHealth;
 

@@ -1054,10 +1054,6 @@ public class StoreManager : MonoBehaviour
         effectAudioSource.loop = true;
         effectAudioSource.Play();
 
-        // Integer division: 1 / point is 0 whenever point is above 1, so this value is always 0 or
-        // 1.
-        float time = 1 / point;
-
         // The tween writes into the captured startPoint parameter over one second, so the loop
         // below sees it climb; the loop ends once the tween reaches point.
         DOTween.To(() => startPoint,
@@ -1085,8 +1081,6 @@ public class StoreManager : MonoBehaviour
         effectAudioSource.clip = scoringSound;
         effectAudioSource.loop = true;
         effectAudioSource.Play();
-
-        float time = 1 / point;
 
         DOTween.To(() => startPoint,
         x => startPoint = x,

@@ -70,7 +70,7 @@ public class Tornado : MonoBehaviour
             // Kills only while the player is on layer 11, and never in test mode.
             if (player.layer == 11 && !gameManager.testMode)
             {
-                if ((UnityEngine.Object)playerModel != (UnityEngine.Object)null)
+                if (playerModel != null)
                 {
                     gameManager.Dead();
                     playerControl.currentSpeed = 0;
