@@ -48,7 +48,7 @@ public class BoastManager : MonoBehaviour
     private Color textColor = new Color(0.25f, 0.55f, 0.15f);
     private Color textChangingColor = new Color(0.52f, 0.15f, 0.55f);
 
-    private float defualtBoastInterval;
+    private float defaultBoastInterval;
     public int chargingBoostValue;
 
     void Start()
@@ -71,7 +71,7 @@ public class BoastManager : MonoBehaviour
 
         // Read after the inspector value is in place, so the charging boost can restore it once
         // its charges are spent.
-        defualtBoastInterval = boastInterval;
+        defaultBoastInterval = boastInterval;
     }
 
     public void BoastInit()
@@ -114,9 +114,9 @@ public class BoastManager : MonoBehaviour
 
         // The shortened interval lasts only while charges remain; the first press after they run
         // out restores the default.
-        if (chargingBoostValue == 0 && boastInterval != defualtBoastInterval)
+        if (chargingBoostValue == 0 && boastInterval != defaultBoastInterval)
         {
-            boastInterval = defualtBoastInterval;
+            boastInterval = defaultBoastInterval;
             WaitForBoast = new WaitForSeconds(boastInterval);
         }
         

@@ -28,8 +28,8 @@ public class CrateManager : MonoBehaviour
     private Vector3 basePosition;
     private Vector3 baseRotation;
     private Vector3 cratePosition;
-    private WaitForSeconds wait;
-    private WaitForSeconds waitFor;
+    private WaitForSeconds screenCloseWait;
+    private WaitForSeconds dropCooldownWait;
     private string m_BaseName;
     private IEnumerator coroutine;
 
@@ -46,8 +46,8 @@ public class CrateManager : MonoBehaviour
     {
         player = GameObject.FindWithTag("Player");
         // The side screen closes one second before dropCrate.lifeTime ends.
-        wait = new WaitForSeconds(dropCrate.lifeTime - 1);
-        waitFor = new WaitForSeconds(timer);
+        screenCloseWait = new WaitForSeconds(dropCrate.lifeTime - 1);
+        dropCooldownWait = new WaitForSeconds(timer);
         displayText = false;
 
         maxCount = crateCount;
@@ -195,7 +195,7 @@ public class CrateManager : MonoBehaviour
     IEnumerator InactiveTimer()
     {
         CR_running = true;
-        yield return wait;
+        yield return screenCloseWait;
         if (CR_running)
         {
             sideScreen.SetActive(false);
@@ -209,7 +209,7 @@ public class CrateManager : MonoBehaviour
     IEnumerator UsingTimer()
     {
         ableToUse = false;
-        yield return waitFor;
+        yield return dropCooldownWait;
         ableToUse = true;
     }
 }

@@ -139,7 +139,7 @@ public class GameManager : MonoBehaviour
     [HideInInspector] public int progressMeter;
     private int rubyAmount;
     [HideInInspector] public int rubyNum;
-    private int getRubyNum;
+    private int savedRubyNum;
     [HideInInspector] public int deliverySuccess;
     [HideInInspector] public int hitPoint;
     [HideInInspector] public int tutorialTriggerNum;
@@ -242,8 +242,8 @@ public class GameManager : MonoBehaviour
             AppLovin.HideAd();
         }
 
-        var a = Instantiate(pilotModel[chaNum], playerModel.transform);
-        a.GetComponent<Animator>().SetTrigger("Pose");
+        var pilot = Instantiate(pilotModel[chaNum], playerModel.transform);
+        pilot.GetComponent<Animator>().SetTrigger("Pose");
 
         oceanSpawnTrig = true;
 
@@ -950,9 +950,9 @@ public class GameManager : MonoBehaviour
     {
         // Only the rubies gained since the last save are added, so calling this twice in one round
         // does not double count. This method does not call SaveGame itself.
-        rubyAmount += (rubyNum - getRubyNum);
+        rubyAmount += (rubyNum - savedRubyNum);
         dataController.playerData.rubyAmount = rubyAmount;
-        getRubyNum = rubyNum;
+        savedRubyNum = rubyNum;
     }
 
     public void SaveScore()

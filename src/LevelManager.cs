@@ -68,8 +68,8 @@ public class LevelManager : MonoBehaviour {
     private Vector3 playerDownScale = new Vector3(3f, 3f, 3f);
     private Vector3 landingRot = new Vector3(-16.7f, 0, 0f);
 
-    private float playerPosX = 0;
-    private float playerPosY = 0;
+    private float landingRotY = 0;
+    private float landingRotZ = 0;
 
     private int playTime;
     private int starPoint = 0;
@@ -125,17 +125,17 @@ public class LevelManager : MonoBehaviour {
         gameManager.m_4Base = false;
         gameManager.m_5Base = false;
 
-        // sq_2 (crate refill and ad rewards) is prepended and sq_3 (take-off) appended, so the
+        // refillSeq (crate refill and ad rewards) is prepended and takeOffSeq appended, so the
         // player launches only after every refill has played.
         Sequence sq = DOTween.Sequence();
-        Sequence sq_2 = DOTween.Sequence().OnStart(() => {
+        Sequence refillSeq = DOTween.Sequence().OnStart(() => {
             System.GC.Collect();
         });
 
         // Crates are refilled from the last slot down, each one waiting for the previous pop, and
         // only slots whose sprite is no longer the full crate are touched.
         if (crate[4].sprite.name != "Crate") {
-            sq_2.AppendCallback(() => {
+            refillSeq.AppendCallback(() => {
                 crate[4].sprite = Resources.Load<Sprite>("UI/Crate");
             }).AppendCallback(() => {
                 effectAudioSource.PlayOneShot(audioManager.m_ChargingCrateClip);
@@ -143,7 +143,7 @@ public class LevelManager : MonoBehaviour {
             .Append(crate[4].transform.DOScale(1f, 0.1f).SetEase(Ease.OutCubic));
         }
         if (crate[3].sprite.name != "Crate") {
-            sq_2.AppendCallback(() => {
+            refillSeq.AppendCallback(() => {
                 crate[3].sprite = Resources.Load<Sprite>("UI/Crate");
             }).AppendCallback(() => {
                 effectAudioSource.PlayOneShot(audioManager.m_ChargingCrateClip);
@@ -151,7 +151,7 @@ public class LevelManager : MonoBehaviour {
             .Append(crate[3].transform.DOScale(1f, 0.1f).SetEase(Ease.OutCubic));
         }
         if (crate[2].sprite.name != "Crate") {
-            sq_2.AppendCallback(() => {
+            refillSeq.AppendCallback(() => {
                 crate[2].sprite = Resources.Load<Sprite>("UI/Crate");
             }).AppendCallback(() => {
                 effectAudioSource.PlayOneShot(audioManager.m_ChargingCrateClip);
@@ -159,7 +159,7 @@ public class LevelManager : MonoBehaviour {
             .Append(crate[2].transform.DOScale(1f, 0.1f).SetEase(Ease.OutCubic));
         }
         if (crate[1].sprite.name != "Crate") {
-            sq_2.AppendCallback(() => {
+            refillSeq.AppendCallback(() => {
                 crate[1].sprite = Resources.Load<Sprite>("UI/Crate");
             }).AppendCallback(() => {
                 effectAudioSource.PlayOneShot(audioManager.m_ChargingCrateClip);
@@ -167,7 +167,7 @@ public class LevelManager : MonoBehaviour {
             .Append(crate[1].transform.DOScale(1f, 0.1f).SetEase(Ease.OutCubic));
         }
         if (crate[0].sprite.name != "Crate") {
-            sq_2.AppendCallback(() => {
+            refillSeq.AppendCallback(() => {
                 crate[0].sprite = Resources.Load<Sprite>("UI/Crate");
             }).AppendCallback(() => {
                 effectAudioSource.PlayOneShot(audioManager.m_ChargingCrateClip);
@@ -179,7 +179,7 @@ public class LevelManager : MonoBehaviour {
         // fails, so fuel and health are refilled only after a finished ad.
         if (watchAd) {
             if (fuelSlider.value < fuelSlider.maxValue) {
-                sq_2.AppendCallback(() => {
+                refillSeq.AppendCallback(() => {
                     effectAudioSource.PlayOneShot(audioManager.m_FuelGettingClip);
                 }).Join(fuelSlider.DOValue(fuelSlider.maxValue, 1f))
                 .Join(fuelUI.transform.DOScale(1.25f, 0.8f).SetEase(Ease.OutElastic))
@@ -187,7 +187,7 @@ public class LevelManager : MonoBehaviour {
             }
 
             if (healthSlider.value < healthSlider.maxValue) {
-                sq_2.AppendCallback(() => {
+                refillSeq.AppendCallback(() => {
                     // Particle slots 1 and 2 are stopped and 3 played; this depends on the child
                     // order GetComponentsInChildren returned in Start.
                     playerParticle[1].Stop();
@@ -208,7 +208,7 @@ public class LevelManager : MonoBehaviour {
         }
         // Control and obstacle spawning turn on only when take-off finishes: 4 s of speed-up, with
         // the rise and scale running from 2 s to 4 s, then 1 s more.
-        Sequence sq_3 = DOTween.Sequence().OnStart(() => {
+        Sequence takeOffSeq = DOTween.Sequence().OnStart(() => {
             gameManager.upScoring = true;
             StartCoroutine(scoreManager.Scoring());
             boastManager.BoastInit();
@@ -224,9 +224,9 @@ public class LevelManager : MonoBehaviour {
                 gameManager.obstacleSpawn = true;
             });
 
-        // Prepending an empty sq_2 adds no delay when nothing needs refilling.
-        sq.Prepend(sq_2);
-        sq.Append(sq_3);
+        // Prepending an empty refillSeq adds no delay when nothing needs refilling.
+        sq.Prepend(refillSeq);
+        sq.Append(takeOffSeq);
         sq.Play();
         // These run right away, before the sequence plays, so the player regains its collider
         // while still taking off.
@@ -426,23 +426,23 @@ public class LevelManager : MonoBehaviour {
 
         // The side of the screen picks the tilt direction; exactly x = 0 gives no tilt.
         if (player.transform.position.x > 0f) {
-            playerPosX = -15f;
-            playerPosY = 20f;
+            landingRotY = -15f;
+            landingRotZ = 20f;
         } else if (player.transform.position.x < 0f) {
-            playerPosX = 15f;
-            playerPosY = -20f;
+            landingRotY = 15f;
+            landingRotZ = -20f;
         } else if (player.transform.position.x == 0f) {
-            playerPosX = 0f;
-            playerPosY = 0f;
+            landingRotY = 0f;
+            landingRotZ = 0f;
         }
 
-        float zRotation = 0f;
+        float landingRotX = 0f;
 
         // Below a height of 10 the model also tips back 40 degrees while climbing.
         if (player.transform.position.y < 10f) {
-            zRotation = -40f;
+            landingRotX = -40f;
         } else {
-            zRotation = 0f;
+            landingRotX = 0f;
         }
 
         Sequence sq = DOTween.Sequence().OnStart(() => {
@@ -455,7 +455,7 @@ public class LevelManager : MonoBehaviour {
                 .Join(player.transform.DOScale(playerUpScale, 2f)).SetEase(Ease.InQuad)
                 .Join(audioManager.m_PlayerAudio.DOPitch(audioManager.m_EngineSoundPitch + 0.2f, 1f))
             .Insert(0.2f, player.transform.DOMoveX(0f, 2f)).SetEase(Ease.InQuad)
-            .Insert(0.2f, playerModel.transform.DORotate(new Vector3(zRotation, playerPosX, playerPosY), 1.8f,
+            .Insert(0.2f, playerModel.transform.DORotate(new Vector3(landingRotX, landingRotY, landingRotZ), 1.8f,
             RotateMode.Fast).SetLoops(2, LoopType.Yoyo))
             .Append(player.transform.DOMoveY(landingPos.y, 3f))
                 .Join(player.transform.DOScale(playerDownScale, 2f))

@@ -56,7 +56,7 @@ public class ObstacleSpawning : MonoBehaviour
     [Range(0f, 1f)] public float stackSpawnChance;
     public float minX7, maxX7;
     public float minZ7, maxZ7;
-    private GameObject SeaStack;
+    private GameObject seaStack;
 
     // 갈매기
     [Header("갈매기")]
@@ -255,13 +255,13 @@ public class ObstacleSpawning : MonoBehaviour
                         // Only one sea stack per pass, whatever its chance, since there is no
                         // count loop.
                         m_Name = "SeaStack" + Random.Range(1, numberOfStack + 1);
-                        SeaStack = Singleton<ObstaclePool>.Instance.PopFromPool(m_Name, objectPool.transform);
+                        seaStack = Singleton<ObstaclePool>.Instance.PopFromPool(m_Name, objectPool.transform);
                         xAXIS = Random.Range(minX7, maxX7);
                         zAXIS = Random.Range(minZ7, maxZ7);
                         posVector.x = xAXIS;
-                        posVector.y = SeaStack.transform.position.y;
+                        posVector.y = seaStack.transform.position.y;
                         posVector.z = other.transform.position.z + zAXIS;
-                        SeaStack.transform.position = posVector;
+                        seaStack.transform.position = posVector;
                         // The int overload gives whole degrees 0 to 339.
                         yAXIS = Random.Range(0, 340);
                         // The -90 pitch is applied to every sea stack, so the prefab's own x
@@ -269,9 +269,9 @@ public class ObstacleSpawning : MonoBehaviour
                         rotVector.x = -90;
                         rotVector.y = yAXIS;
                         rotVector.z = 0;
-                        SeaStack.transform.DORotate(rotVector, 0f);
+                        seaStack.transform.DORotate(rotVector, 0f);
 
-                        SeaStack.SetActive(true);
+                        seaStack.SetActive(true);
                     }
                 }
 

@@ -84,8 +84,8 @@ public class StoreManager : MonoBehaviour
     private Vector3 rubyPos;
     private Vector3 sapphirePos;
 
-    private bool[] characterBool;
-    private bool[] colorBool;
+    private bool[] characterOwned;
+    private bool[] colorOwned;
     private bool playAnimation;
 
     private int exchangeValue;
@@ -101,10 +101,10 @@ public class StoreManager : MonoBehaviour
     private void Start () 
     {
         dataController = GameObject.FindWithTag("DataController").GetComponent<DataController>();
-        characterBool = dataController.playerData.CharacterModel;
+        characterOwned = dataController.playerData.CharacterModel;
         // These arrays are the player data's own arrays, so writing to them also changes the
         // player data. Later purchases then save them.
-        colorBool = dataController.playerData.PlaneColor;
+        colorOwned = dataController.playerData.PlaneColor;
 
         exchangeValue = 1;
         exchangeNumber.text = exchangeValue.ToString();
@@ -132,9 +132,9 @@ public class StoreManager : MonoBehaviour
         }
 
         // Owned entries swap their price label for an owned label, using the same i - 1 offset.
-        for (int i = 1; i < characterBool.Length; i++)
+        for (int i = 1; i < characterOwned.Length; i++)
         {
-            if(characterBool[i])
+            if(characterOwned[i])
             {
                 priceText[i - 1].SetActive(false);
                 ownedText[i - 1].SetActive(true);
@@ -147,9 +147,9 @@ public class StoreManager : MonoBehaviour
             colorPriceText[i - 1].GetComponentInChildren<Text>().text = colorPrice[i].ToString();
         }
 
-        for (int i = 1; i < colorBool.Length; i++)
+        for (int i = 1; i < colorOwned.Length; i++)
         {
-            if(colorBool[i])
+            if(colorOwned[i])
             {
                 colorPriceText[i - 1].SetActive(false);
                 colorOwnedText[i - 1].SetActive(true);
@@ -232,7 +232,7 @@ public class StoreManager : MonoBehaviour
             if (type == 0)
             {
                 // Items already owned do nothing when tapped.
-                if (!characterBool[selectModelNum])
+                if (!characterOwned[selectModelNum])
                 {
                     if (lobbyManager.rubyAmount >= characterPrice[selectModelNum])
                     {
@@ -251,7 +251,7 @@ public class StoreManager : MonoBehaviour
             //Plane Color
             else if (type == 1)
             {
-                if (!colorBool[selectColorNum])
+                if (!colorOwned[selectColorNum])
                 {
                     if (lobbyManager.rubyAmount >= colorPrice[selectColorNum])
                     {
@@ -302,8 +302,8 @@ public class StoreManager : MonoBehaviour
             ownedText[selectModelNum - 1].SetActive(true);
             lobbyManager.UsingRuby(characterPrice[selectModelNum]);
 
-            characterBool[selectModelNum] = true;
-            dataController.playerData.CharacterModel = characterBool;
+            characterOwned[selectModelNum] = true;
+            dataController.playerData.CharacterModel = characterOwned;
             dataController.playerData.characterSelection = selectModelNum;
             dataController.SaveGame();
 
@@ -311,9 +311,9 @@ public class StoreManager : MonoBehaviour
 
             // The owned count includes index 0. Because the count is reset after reporting, it is
             // rebuilt from scratch on every purchase.
-            for (int i = 0; i < characterBool.Length; i++)
+            for (int i = 0; i < characterOwned.Length; i++)
             {
-                if(characterBool[i])
+                if(characterOwned[i])
                 {
                     characterOwnedNumber++;
                 }
@@ -333,14 +333,14 @@ public class StoreManager : MonoBehaviour
             colorOwnedText[selectColorNum - 1].SetActive(true);
             lobbyManager.UsingRuby(colorPrice[selectColorNum]);
 
-            colorBool[selectColorNum] = true;
-            dataController.playerData.PlaneColor = colorBool;
+            colorOwned[selectColorNum] = true;
+            dataController.playerData.PlaneColor = colorOwned;
             dataController.playerData.colorSelection = selectColorNum;
             dataController.SaveGame();
 
-            for (int i = 0; i < colorBool.Length; i++)
+            for (int i = 0; i < colorOwned.Length; i++)
             {
-                if(colorBool[i])
+                if(colorOwned[i])
                 {
                     colorOwnedNumber++;
                 }

@@ -17,17 +17,17 @@ public class TutorialManager : MonoBehaviour
     GameObject rock;
     GameObject rock2;
 
-    bool tutorial;
-    bool TutorialOn;
+    bool tutorialComplete;
+    bool tutorialOn;
 
     private void Start()
     {
-        tutorial = gameManager.tutorialComplete;
-        TutorialOn = PlayerPrefsX.GetBool("TutorialOn");
+        tutorialComplete = gameManager.tutorialComplete;
+        tutorialOn = PlayerPrefsX.GetBool("TutorialOn");
         rock = Singleton<ObstaclePool>.Instance.PopFromPool("DRock2", null);
         rock2 = Singleton<ObstaclePool>.Instance.PopFromPool("DRock2", null);
 
-        if (!tutorial && TutorialOn)
+        if (!tutorialComplete && tutorialOn)
         {
             Instantiate(tutorialCanvas);
             Instantiate(tutorialTrigger);
