@@ -759,9 +759,7 @@ public class StoreManager : MonoBehaviour
         }
         else
         {
-            // This check uses a literal 30, while OkayButton charges the upgradePrice field. The
-            // two only match while upgradePrice is 30.
-            if (dataController.playerData.sapphireAmount >= 30)
+            if (dataController.playerData.sapphireAmount >= upgradePrice)
             {
                 audioSource.PlayOneShot(tapSound);
                 // The chosen stat is stored here and applied later in OkayButton: 0 is health, 1
