@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 /// <summary>
-/// Pooled fuel pickup. It spins while waiting and is pooled once 10 units behind the boat. When
-/// caught it refills the gauge or becomes the stored bonus, then flies to the boat and returns to
+/// Pooled fuel pickup. It spins while waiting and is pooled once 10 units behind the plane. When
+/// caught it refills the gauge or becomes the stored bonus, then flies to the plane and returns to
 /// the pool.
 /// </summary>
 public class FuelManager : MonoBehaviour
@@ -80,7 +80,7 @@ public class FuelManager : MonoBehaviour
                 if (Time.timeScale >= 1)
                 {
                     // Timer adds 1 at once on catch and then once a second. So the pickup hovers 6
-                    // units over the boat for about a second, then 3 units for the next, then is
+                    // units over the plane for about a second, then 3 units for the next, then is
                     // pooled.
                     if (timer < 1.5f)
                     {
@@ -130,7 +130,7 @@ public class FuelManager : MonoBehaviour
             while (enable && gameObject.activeInHierarchy)
             {
                 relativePos = player.transform.InverseTransformPoint(transform.position);
-                // Negative local z is behind the boat. An uncaught pickup more than 10 units
+                // Negative local z is behind the plane. An uncaught pickup more than 10 units
                 // behind goes back to the pool.
                 if (relativePos.z < -10f)
                 {

@@ -58,7 +58,7 @@ public class TutorialTriggerManager : MonoBehaviour
                     gameManager.boastManager.boastEnable = true;
                     break;
                 // Step 5 shows no panel and does not pause play. It takes control away, centres
-                // the boat over one second and places the lighthouse 267 units ahead.
+                // the plane over one second and places the lighthouse 267 units ahead.
                 case 5:
                     controlButton.TurnStraight();
                     gameManager.boastManager.BoastSpeedDown();
