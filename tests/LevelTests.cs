@@ -1,4 +1,4 @@
-// Game scene, the level around the flight (jobs 23 to 28).
+// Game scene, the level around the flight.
 using System.Linq;
 using System.Text.RegularExpressions;
 using EasyMobile;
@@ -22,7 +22,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void Job23_Crates_BaseAtProgress8AndADroppedCrateOnItIsADelivery()
+    public void Crates_BaseAtProgress8AndADroppedCrateOnItIsADelivery()
     {
         GameManager game = Flying();
         CrateManager crates = game.crateManager;
@@ -68,7 +68,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void Job24_ProgressAndBoss_MeterWarningBossWeatherFinishAndDistanceAchievement()
+    public void ProgressAndBoss_MeterWarningBossWeatherFinishAndDistanceAchievement()
     {
         GameManager game = Flying();
         BossManager boss = game.bossManager;
@@ -98,7 +98,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void Job25_Landing_TheFinishLandsThePlaneAndShowsTheResults()
+    public void Landing_TheFinishLandsThePlaneAndShowsTheResults()
     {
         GameManager game = Flying();
         LevelManager level = game.levelManager;
@@ -150,7 +150,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void Job26_NextLevel_TakesOffIntoLevel2WithItsSpawnsMusicBossAndFinish()
+    public void NextLevel_TakesOffIntoLevel2WithItsSpawnsMusicBossAndFinish()
     {
         GameManager game = Flying();
         Press(game.crateManager.DropButton);
@@ -213,7 +213,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void Job27_PauseAndOptions_PauseResumeOptionQuitAndVibration()
+    public void PauseAndOptions_PauseResumeOptionQuitAndVibration()
     {
         GameManager game = Flying();
         Press(game.Pause);
@@ -261,7 +261,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void Job28_AfterDeath_ResultsThenContinueGoesOnToTheFinishThenLobbySaves()
+    public void AfterDeath_ResultsThenContinueGoesOnToTheFinishThenLobbySaves()
     {
         GameManager game = Flying();
         Health.TakeDamage(100);

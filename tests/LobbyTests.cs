@@ -1,4 +1,4 @@
-// Lobby scene (jobs 5 to 14).
+// Lobby scene.
 using EasyMobile;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -7,7 +7,7 @@ using Xunit;
 public class LobbyTests : World
 {
     [Fact]
-    public void Job05_Shops_SwitchPanelsCancelClosesThemAndBalancesShow()
+    public void Shops_SwitchPanelsCancelClosesThemAndBalancesShow()
     {
         StoreManager store = Lobby(d => { d.rubyAmount = 40; d.sapphireAmount = 5; d.treasureAmount = 3; d.DoublerBoost = 2; d.chargingBoost = 1; });
         LobbyManager lobby = store.lobbyManager;
@@ -37,7 +37,7 @@ public class LobbyTests : World
     }
 
     [Fact]
-    public void Job06_BuyCharacter_SpendsRubiesOwnsSelectsSavesAndReports()
+    public void BuyCharacter_SpendsRubiesOwnsSelectsSavesAndReports()
     {
         StoreManager store = Lobby(d => d.rubyAmount = 1000);
         int price = store.characterPrice[2];
@@ -68,7 +68,7 @@ public class LobbyTests : World
     }
 
     [Fact]
-    public void Job07_BuyPlaneColour_SpendsRubiesOwnsSelectsSavesAndReports()
+    public void BuyPlaneColour_SpendsRubiesOwnsSelectsSavesAndReports()
     {
         StoreManager store = Lobby(d => d.rubyAmount = 1000);
         int price = store.colorPrice[3];
@@ -103,7 +103,7 @@ public class LobbyTests : World
     }
 
     [Fact]
-    public void Job08_Upgrade_SpendsSapphiresAndTheNextRoundHasMoreHealthAndFuel()
+    public void Upgrade_SpendsSapphiresAndTheNextRoundHasMoreHealthAndFuel()
     {
         StoreManager store = Lobby(d => d.sapphireAmount = 70);
         Press(() => store.SelectShop(2));
@@ -141,7 +141,7 @@ public class LobbyTests : World
     }
 
     [Fact]
-    public void Job09_Exchange_TurnsTenRubiesIntoOneSapphireKeptAfterRestart()
+    public void Exchange_TurnsTenRubiesIntoOneSapphireKeptAfterRestart()
     {
         StoreManager store = Lobby(d => d.rubyAmount = 35);
         Press(store.SapphireShopButton);
@@ -179,7 +179,7 @@ public class LobbyTests : World
     }
 
     [Fact]
-    public void Job10_DoublerBoosterAd_AddsOneBoosterAfterTheAd()
+    public void DoublerBoosterAd_AddsOneBoosterAfterTheAd()
     {
         StoreManager store = Lobby();
         Press(store.DoublerBoostPurchase);
@@ -211,7 +211,7 @@ public class LobbyTests : World
     }
 
     [Fact]
-    public void Job11_ChargingBoosterAd_AddsOneChargingBoosterAndShowsIt()
+    public void ChargingBoosterAd_AddsOneChargingBoosterAndShowsIt()
     {
         StoreManager store = Lobby();
         Press(store.ChargingBoost);
@@ -229,7 +229,7 @@ public class LobbyTests : World
     }
 
     [Fact]
-    public void Job12_TreasureChest_AdThenAnimationThenGemsCreditedAndSaved()
+    public void TreasureChest_AdThenAnimationThenGemsCreditedAndSaved()
     {
         StoreManager store = Lobby(d => { d.treasureAmount = 2; d.rubyAmount = 5; });
         Press(store.TreasureButton, store.OpenTreasureChest);
@@ -260,7 +260,7 @@ public class LobbyTests : World
     }
 
     [Fact]
-    public void Job13_PurchaseResults_CreditSaveThankAndFailedPanel()
+    public void PurchaseResults_CreditSaveThankAndFailedPanel()
     {
         StoreManager store = Lobby();
         Press(() => store.GetRuby(100));
@@ -283,7 +283,7 @@ public class LobbyTests : World
     }
 
     [Fact]
-    public void Job14_LobbyLook_CameraCirclesAndPanelsPopIn()
+    public void LobbyLook_CameraCirclesAndPanelsPopIn()
     {
         StoreManager store = Lobby();
         Transform camera = Camera.main.transform;

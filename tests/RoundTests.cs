@@ -1,4 +1,4 @@
-// Game scene, the flight itself (jobs 15 to 22).
+// Game scene, the flight itself.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -10,7 +10,7 @@ public class RoundTests : World
     static GameObject[] Active(string prefix) => Host.Objects.Where(o => o.activeInHierarchy && o.name.StartsWith(prefix)).ToArray();
 
     [Fact]
-    public void Job15_RoundStart_CountdownOnHardThenControlAndBoostersUsedUp()
+    public void RoundStart_CountdownOnHardThenControlAndBoostersUsedUp()
     {
         GameManager game = Round(hard: true, data: d => { d.DoublerBoost = 2; d.chargingBoost = 1; });
         Assert.NotNull(Player);
@@ -43,7 +43,7 @@ public class RoundTests : World
     }
 
     [Fact]
-    public void Job16_Steering_KeysAndButtonsTurnTheFlyingPlaneWithinItsLimits()
+    public void Steering_KeysAndButtonsTurnTheFlyingPlaneWithinItsLimits()
     {
         GameManager game = Flying();
         Transform plane = Player.transform;
@@ -94,7 +94,7 @@ public class RoundTests : World
     }
 
     [Fact]
-    public void Job17_Spawning_ZonesPutTheLevelsHazardsAheadAndTheyReturnToThePools()
+    public void Spawning_ZonesPutTheLevelsHazardsAheadAndTheyReturnToThePools()
     {
         GameManager game = Flying();
         Assert.True(Find<RockAndSeagullSwitch>().obstacleSwitch);
@@ -125,7 +125,7 @@ public class RoundTests : World
     }
 
     [Fact]
-    public void Job18_Damage_ObstacleCostsItsDamageShakesBlinksAndTheLabelFollows()
+    public void Damage_ObstacleCostsItsDamageShakesBlinksAndTheLabelFollows()
     {
         GameManager game = Flying();
         Transform rig = Find<CameraShake>().transform;
@@ -209,7 +209,7 @@ public class RoundTests : World
     }
 
     [Fact]
-    public void Job19_Fuel_DrainsWarnsRefillsAndAnEmptyTankEndsInTheOcean()
+    public void Fuel_DrainsWarnsRefillsAndAnEmptyTankEndsInTheOcean()
     {
         GameManager game = Flying();
         Slider fuel = game.fuelSlider;
@@ -254,7 +254,7 @@ public class RoundTests : World
     }
 
     [Fact]
-    public void Job20_Pickups_RubyRepairAndTreasureChest()
+    public void Pickups_RubyRepairAndTreasureChest()
     {
         GameManager game = Flying();
         GameObject ruby = Place("Ruby", 15);
@@ -280,7 +280,7 @@ public class RoundTests : World
     }
 
     [Fact]
-    public void Job21_Boost_SpeedsUpLiftsDrainsMoreThenCoolsDown()
+    public void Boost_SpeedsUpLiftsDrainsMoreThenCoolsDown()
     {
         GameManager game = Flying();
         BoastManager boost = game.boastManager;
@@ -313,7 +313,7 @@ public class RoundTests : World
     }
 
     [Fact]
-    public void Job22_BonusItem_StoredFuelAppliesOnce()
+    public void BonusItem_StoredFuelAppliesOnce()
     {
         GameManager game = Flying();
         BonusManager bonus = game.bonusManager;

@@ -1,4 +1,4 @@
-// Title scene "Intro" (jobs 1 to 4) and cloud saves (job 30).
+// Title scene "Intro" and cloud saves.
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -13,7 +13,7 @@ public class TitleTests : World
     static readonly AdNetwork[] Both = { AdNetwork.UnityAds, AdNetwork.Chartboost };
 
     [Fact]
-    public void Job01_TitleStart_AsksForAdConsentOnceThenGrantsItOnEveryLaunch()
+    public void TitleStart_AsksForAdConsentOnceThenGrantsItOnEveryLaunch()
     {
         IntroManager intro = Title();
         Assert.True(Shown(intro.agree) && Shown(intro.background));
@@ -46,7 +46,7 @@ public class TitleTests : World
     }
 
     [Fact]
-    public void Job02_TitleToLobby_OpensTheLobbyWithThePlayersData()
+    public void TitleToLobby_OpensTheLobbyWithThePlayersData()
     {
         IntroManager intro = Title();
         Data.rubyAmount = 70;
@@ -83,7 +83,7 @@ public class TitleTests : World
     }
 
     [Fact]
-    public void Job03_TitleToGame_StoresDifficultyAndTutorialThenOpensTheGame()
+    public void TitleToGame_StoresDifficultyAndTutorialThenOpensTheGame()
     {
         IntroManager intro = Title();
         intro.GameStartButton();
@@ -113,7 +113,7 @@ public class TitleTests : World
     }
 
     [Fact]
-    public void Job04_BackButton_EscapeOpensThePausingQuitDialogAndTheLinkOpens()
+    public void BackButton_EscapeOpensThePausingQuitDialogAndTheLinkOpens()
     {
         IntroManager intro = Title();
         Host.HoldKey(KeyCode.Escape, true);
@@ -148,7 +148,7 @@ public class TitleTests : World
     }
 
     [Fact]
-    public void Job30_CloudSave_ProgressSurvivesARestartAndDeleteResetsIt()
+    public void CloudSave_ProgressSurvivesARestartAndDeleteResetsIt()
     {
         Title();
         Run(3);

@@ -1,4 +1,4 @@
-// The tutorial round (job 29) and the unused pinch zoom (job 31).
+// The tutorial round and the unused pinch zoom.
 using EasyMobile;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,7 +7,7 @@ using Xunit;
 public class TutorialTests : World
 {
     [Fact]
-    public void Job29_Tutorial_EachTriggerPausesWithItsHintAndTheButtonsWalkThroughToTheReward()
+    public void Tutorial_EachTriggerPausesWithItsHintAndTheButtonsWalkThroughToTheReward()
     {
         GameManager game = Round(tutorial: true);
         TutorialScript t = Find<TutorialScript>();
@@ -68,7 +68,7 @@ public class TutorialTests : World
     }
 
     [Fact]
-    public void Job31_PinchZoom_TwoTouchesChangeTheZoomWithinItsLimits()
+    public void PinchZoom_TwoTouchesChangeTheZoomWithinItsLimits()
     {
         Lobby();
         Camera camera = Camera.main;
